@@ -2,7 +2,6 @@
 // KNmNoved has something to talk to. It runs no providers and no database.
 using System;
 using System.ServiceModel;
-using System.ServiceModel.Description;
 
 namespace KNmNovedWCF
 {
