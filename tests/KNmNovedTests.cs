@@ -1,21 +1,24 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
-using System.ServiceModel;
 using System.Text;
 using Xunit;
 
 namespace KNmNovedBD.Tests
 {
     /// <summary>
-    /// Each test hosts the stand-in application server on a free loopback port and drives
-    /// KNmNoved as the COM client does.
+    /// Each test runs the stand-in application server as its own process on a free loopback port,
+    /// as it runs beside the COM client, and drives KNmNoved as that client does. The server is
+    /// ended by killing it: under Mono, closing a WCF listener inside the test process can crash
+    /// that process.
     /// </summary>
     public class KNmNovedTests : IDisposable
     {
         private readonly int port;
-        private ServiceHost host;
+        private Process standIn;
 
         public KNmNovedTests()
         {
@@ -23,12 +26,23 @@ namespace KNmNovedBD.Tests
             listener.Start();
             port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            host = KNmNovedWCF.Program.Host(port);
+            StartStandIn();
+        }
+
+        private void StartStandIn()
+        {
+            ProcessStartInfo start = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "KNmNovedWCF.exe"), port.ToString());
+            start.UseShellExecute = false;
+            start.RedirectStandardInput = true;
+            start.RedirectStandardOutput = true;
+            standIn = Process.Start(start);
+            standIn.StandardOutput.ReadLine();
         }
 
         public void Dispose()
         {
-            host.Abort();
+            standIn.Kill();
+            standIn.WaitForExit();
         }
 
         private KNmNoved LoggedIn()
@@ -90,16 +104,16 @@ namespace KNmNovedBD.Tests
         {
             using (KNmNoved server = LoggedIn())
             {
-                host.Abort();
-                host = KNmNovedWCF.Program.Host(port);
+                Dispose();
+                StartStandIn();
 
                 int records;
                 object parameters = new object[] { "p1", "p2" };
                 object ownerData = "";
                 Assert.Equal("dspA|SELECT 1|p1,p2", server.AS_GetRecords("dspA", -1, out records, 0, "SELECT 1", ref parameters, ref ownerData));
 
-                host.Abort();
-                host = KNmNovedWCF.Program.Host(port);
+                Dispose();
+                StartStandIn();
                 object dataOut;
                 string error;
                 Assert.Equal(1, server.EjecutarSQL(new object[] { "UPDATE T SET A = 1" }, out dataOut, out error));

@@ -11,7 +11,7 @@ namespace KNmNovedWCF
         /// Opens the service at net.tcp://localhost:port/KNmNovedWCF with the binding that the
         /// client builds, one service instance per session.
         /// </summary>
-        public static ServiceHost Host(int port)
+        private static ServiceHost Host(int port)
         {
             ServiceHost host = new ServiceHost(typeof(KNmNovedWCFService));
             host.AddServiceEndpoint(typeof(KNmNovedBD.ServiceReference.IKNmNovedWCF), new NetTcpBinding(SecurityMode.None),
