@@ -1,7 +1,6 @@
 // Does the older COM client's part: connects, logs in, and makes a server call, a provider call
 // and an SQL call. Arguments: host:port, service name, user, password.
 using System;
-using System.Linq;
 using System.Runtime.InteropServices;
 using KNmNovedBD;
 
