@@ -51,7 +51,7 @@ namespace KNmNovedBD
 
         /// <summary>
         /// Rebuilds the channel and logs in again with the data saved from the last login. Only a
-        /// login result of 1 raises an error here, and it carries the server's error text. It
+        /// login result of 1 raises an error here, and it carries the login's error text. It
         /// relies on Set_Appserver and ProgramLogin having run at least once.
         /// </summary>
         private void InicializaServer()
@@ -64,13 +64,17 @@ namespace KNmNovedBD
         }
 
         /// <summary>
-        /// This must be called before any other member. Each call replaces the channel and does not
-        /// close the previous one.
+        /// This must be called before any other member. Each call replaces the channel and aborts
+        /// the previous one.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA; //Almacena Variables de inicializacion
             g_valueB = valueB; //Almacena Variables de inicializacion
+            if (com != null)
+            {
+                ((IClientChannel)com).Abort();
+            }
             com = (new ServiceWrapper<ServiceReference.IKNmNovedWCF>(valueA, valueB)).Channel;
         }
 
@@ -80,9 +84,9 @@ namespace KNmNovedBD
         }
 
         /// <summary>
-        /// A CommunicationException or TimeoutException triggers one reconnect, a new login and a
-        /// single retry. If the retry fails, its exception leaves this method as is, because the
-        /// catch blocks here do not wrap it.
+        /// A CommunicationException triggers one reconnect, a new login and a single retry. If the
+        /// retry fails, its exception leaves this method as is, because the catch blocks here do
+        /// not wrap it. A TimeoutException reconnects and logs in again but is not retried.
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
@@ -113,13 +117,9 @@ namespace KNmNovedBD
             }
             catch (TimeoutException e)
             {
+                // The server may already have applied the delta, so it is not sent again.
                 InicializaServer();
-                object result1 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (result1 == null)
-                {
-                    return DBNull.Value;
-                }
-                return result1;
+                throw new COMException(e.GetType().FullName + Message);
             }
             catch (Exception e)
             {
@@ -348,13 +348,13 @@ namespace KNmNovedBD
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException e)
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {

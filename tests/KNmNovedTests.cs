@@ -118,6 +118,20 @@ namespace KNmNovedBD.Tests
                 string error;
                 Assert.Equal(1, server.EjecutarSQL(new object[] { "UPDATE T SET A = 1" }, out dataOut, out error));
                 Assert.Equal(new object[] { "UPDATE T SET A = 1" }, dataOut);
+
+                // Under Mono a lost connection arrives as TimeoutException: the delta may already
+                // be applied, so it is not sent again, but the connection and login are rebuilt.
+                Dispose();
+                StartStandIn();
+                int errors;
+                COMException timedOut = Assert.Throws<COMException>(() => server.AS_ApplyUpdates("dspB", "delta", 0, out errors, ref ownerData));
+                Assert.StartsWith("System.TimeoutException", timedOut.Message);
+                Assert.Equal("", server.AS_GetProviderNames());
+
+                // A login that meets a lost connection fails; it is not reported as success.
+                Dispose();
+                StartStandIn();
+                Assert.Equal(1, server.ProgramLogin(new object[] { "ana", "secreto" }, out dataOut, out error));
             }
         }
 
