@@ -481,8 +481,7 @@ namespace KNmNovedBD
             try
             {
                 object[] parametros = (object[])pDataIN;
-                int result = com.GenerarRMT(parametros);
-                return result;
+                return com.GenerarRMT(parametros);
             }
             catch (FaultException e)
             {
